@@ -1,0 +1,11 @@
+using System;
+
+namespace NorraFen.MeldeNia.Models
+{
+    [Serializable]
+    public class Accomplishment
+    {
+        public int level;
+        public string slug;
+    }
+}
