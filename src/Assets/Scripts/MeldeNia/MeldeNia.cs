@@ -30,7 +30,7 @@ namespace NorraFen.MeldeNia
         public TextAsset databaseFile;
 
         // API URL
-        private string API_URL = "http://leaderboard.example/";
+        public string API_URL = "http://leaderboard.example/";
         private string API_URL_PLAYER_NEW = "players/new";
         private string API_URL_PLAYER_LOGIN = "players/login";
         private string API_URL_PLAYER_UPDATE = "players/update";

@@ -1,8 +1,0 @@
-using UnityEngine;
-
-[System.Serializable]
-public class Tip
-{
-	public Sprite tipImage;
-	public string tipDescription;
-}

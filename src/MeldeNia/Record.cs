@@ -1,0 +1,8 @@
+namespace NorraFen.MeldeNia.Models
+{
+    public class Record
+    {
+        public string slug;
+        public int score;
+    }
+}
