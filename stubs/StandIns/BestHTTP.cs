@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -29,6 +30,9 @@ namespace BestHTTP
 		private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
 		public HTTPRequestStates State = HTTPRequestStates.Initial;
 
+		/// <summary>Requests sent whose callback has not yet been queued for the game loop.</summary>
+		public static int pending;
+
 		public HTTPRequest(Uri uri, HTTPMethods method, OnRequestFinishedDelegate callback)
 		{
 			this.uri = uri;
@@ -42,6 +46,7 @@ namespace BestHTTP
 		public HTTPRequest Send()
 		{
 			State = HTTPRequestStates.Processing;
+			Interlocked.Increment(ref pending);
 			Task.Run(async () =>
 			{
 				HTTPResponse response = null;
@@ -59,6 +64,7 @@ namespace BestHTTP
 					State = HTTPRequestStates.Error;
 				}
 				Engine.Post(() => callback(this, response));
+				Interlocked.Decrement(ref pending);
 			});
 			return this;
 		}

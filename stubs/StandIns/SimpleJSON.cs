@@ -80,7 +80,7 @@ namespace SimpleJSON
 		}
 
 		public override int Count { get { return members.Count; } }
-		public override string ToString() { return "{" + string.Join(",", members.Select(m => Quote(m.Key) + ":" + m.Value)) + "}"; }
+		public override string ToString() { return "{" + string.Join(",", members.Select(m => Quote(m.Key) + ":" + m.Value.ToString())) + "}"; }
 	}
 
 	public class JSONArray : JSONNode

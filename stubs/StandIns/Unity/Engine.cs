@@ -70,6 +70,11 @@ namespace UnityEngine
 			return components.OfType<T>().FirstOrDefault();
 		}
 
+		public T[] GetComponents<T>()
+		{
+			return components.OfType<T>().ToArray();
+		}
+
 		public T[] GetComponentsInChildren<T>()
 		{
 			return Tree().SelectMany(g => g.components.OfType<T>()).ToArray();
@@ -280,6 +285,7 @@ namespace UnityEngine
 					{
 						object value = f.GetValue(clone);
 						if (value is Object o && map.TryGetValue(o, out Object mapped)) f.SetValue(clone, mapped);
+						else if (value is Events.UnityEvent unityEvent) f.SetValue(clone, unityEvent.Remap(map));
 						else if (value is Array array && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
 						{
 							Array remapped = (Array)array.Clone();
