@@ -244,6 +244,11 @@ public static class Scenes
 		return slot.gameObject;
 	}
 
+	static UnityAction Column(InventoryRow row, int column)
+	{
+		return () => row.Button_OnClick(column);
+	}
+
 	static GameObject Canvas(string name, Transform menu, out Button back)
 	{
 		GameObject canvas = Obj(name, null, 0, 0, 0, false);
@@ -276,12 +281,7 @@ public static class Scenes
 		touch.audioController = audio;
 		touch.gameManager = main;
 		Press(m, "PlayButton", touch.startGame);
-		Press(m, "ReloadButton", main.restartPrototype);
-
-		MainMenuPowerUpInventoryController menuSlots = Obj("MenuPowerUpSlots", m).AddComponent<MainMenuPowerUpInventoryController>();
-		menuSlots.gameManager = main;
-		menuSlots.powerUpInventory = powerUps;
-		main.inventoryController = menuSlots;
+		Press(Obj("DebugCanvas").transform, "ReloadButton", main.restartPrototype);
 
 		// store
 		GameObject storeCanvas = Canvas("StoreCanvas", m, out Button storeBack);
@@ -321,6 +321,10 @@ public static class Scenes
 		// inventory
 		GameObject inventoryCanvas = Canvas("InventoryCanvas", m, out Button inventoryBack);
 		InventoryScrollerController inventoryRows = inventoryCanvas.AddComponent<InventoryScrollerController>();
+		MainMenuPowerUpInventoryController menuSlots = Obj("MenuPowerUpSlots", inventoryCanvas.transform).AddComponent<MainMenuPowerUpInventoryController>();
+		menuSlots.gameManager = main;
+		menuSlots.powerUpInventory = powerUps;
+		main.inventoryController = menuSlots;
 		inventory = inventoryRows.myScroller = inventoryCanvas.AddComponent<EnhancedScroller>();
 		PurchasedInventory purchased = inventoryRows.purchasedInventory = inventoryCanvas.AddComponent<PurchasedInventory>();
 		purchased.store = storeRows;
@@ -330,16 +334,13 @@ public static class Scenes
 		inventoryRows.toastController = GameObject.Find("Toast").GetComponent<ToastController>();
 		GameObject inventoryPrefab = Obj("InventoryRow", inventoryCanvas.transform, 0, 0, 0, false);
 		InventoryRow inventoryRow = inventoryRows.inventoryRowPrefab = inventoryPrefab.AddComponent<InventoryRow>();
-		Transform[] columns = Enumerable.Range(0, 3).Select(i =>
-		{
-			int column = i;
-			return Press(inventoryPrefab.transform, "Column" + i, () => { inventoryRow.Button_OnClick(column); inventory.ReloadData(); }).transform;
-		}).ToArray();
+		Transform[] columns = Enumerable.Range(0, 3).Select(i => Press(inventoryPrefab.transform, "Column" + i, Column(inventoryRow, i)).transform).ToArray();
+		foreach (Transform column in columns) column.GetComponent<Button>().onClick.AddListener(inventory.ReloadData);
 		inventoryRow.image = columns.Select(c => Child<Image>(c, "Image")).ToArray();
 		inventoryRow.numberOfItems = columns.Select(c => Label(c, "Count")).ToArray();
 		inventoryRow.names = columns.Select(c => Label(c, "Name")).ToArray();
 		inventoryRow.inventoryColumns = columns.Select(c => c.gameObject.AddComponent<CanvasGroup>()).ToArray();
-		menuSlots.powerUpSlots = Enumerable.Range(0, 3).Select(i => Slot(m, "MenuSlot" + i, () => { inventoryRows.returnPowerUp(i); inventory.ReloadData(); })).ToArray();
+		menuSlots.powerUpSlots = Enumerable.Range(0, 3).Select(i => Slot(menuSlots.transform, "MenuSlot" + i, () => { inventoryRows.returnPowerUp(i); inventory.ReloadData(); })).ToArray();
 		Press(m, "InventoryButton", () => { menu.SetActive(false); inventoryCanvas.SetActive(true); inventory.ReloadData(); });
 
 		// high scores
