@@ -89,6 +89,7 @@ public static class Scenes
 	{
 		GameObject manager = Obj("GameManager");
 		main = manager.AddComponent<Main>();
+		main.gameSpeed = 2;
 		PowerUpInventory powerUps = manager.AddComponent<PowerUpInventory>();
 		manager.AddComponent<AchievementSynchroniser>();
 

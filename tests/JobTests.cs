@@ -32,7 +32,7 @@ public class JobTests : GameTest
 		Assert.Contains(PoolingSystem.Instance.pooledItems.SelectMany(p => p), g => g.activeSelf && g.tag == "lefthand");
 		Assert.Contains("level 4", log);
 		Assert.Equal(-125, Main.leftWall.xPosition);
-		Assert.Equal(1.2f, Main.gameSpeed, 3);
+		Assert.Equal(2.2f, Main.gameSpeed, 3);
 		Assert.Equal(1, Main.bumpIndex);
 	}
 
@@ -262,6 +262,14 @@ public class JobTests : GameTest
 		game.Do("back");
 		game.Do("scores friends");
 		Assert.Equal("Log into facebook in Settings to view friends scores", Text("ToastText"));
+		Soomla.Profile.SoomlaProfile.Login(Soomla.Profile.Provider.FACEBOOK, string.Empty, null);
+		game.Do("back");
+		game.Do("scores friends");
+		Assert.Equal("You do no have friends playing this game", Text("ToastText"));
+		game.Do("friend fb-eva");
+		game.Do("back");
+		game.Do("scores friends");
+		Assert.Equal("1 | " + MeldeNia.Instance.myPlayer.username + " | 42 | Rookie Sinner", Rows(Scenes.highScores).Single());
 		MeldeNia.Instance.API_URL = "http://127.0.0.1:1/";
 		game.Do("back");
 		game.Do("scores global");
