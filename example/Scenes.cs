@@ -184,8 +184,8 @@ public static class Scenes
 		player.AddComponent<SpriteRenderer>();
 		Animator animator = player.AddComponent<Animator>();
 		// the taunt animations end by climbing the hand
-		animator.AddEvent("taunt1", 1, () => player.SendMessage("beginClimb"));
-		animator.AddEvent("taunt2", 1, () => player.SendMessage("beginClimb"));
+		animator.AddEvent("taunt1", 1, g => g.SendMessage("beginClimb"));
+		animator.AddEvent("taunt2", 1, g => g.SendMessage("beginClimb"));
 		player.AddComponent<HitlerMovementScript>().enabled = false;
 		hitler = player.AddComponent<HitlerController>();
 		main.player = player;
@@ -217,8 +217,8 @@ public static class Scenes
 		blast.enabled = false;
 		Animator bombAnimator = bomb.AddComponent<Animator>();
 		// the blast animation spreads the collider over the shaft for a moment
-		bombAnimator.AddEvent("expandCollider", 0.1f, () => blast.enabled = true);
-		bombAnimator.AddEvent("expandCollider", 0.6f, () => blast.enabled = false);
+		bombAnimator.AddEvent("expandCollider", 0.1f, g => blast.enabled = true);
+		bombAnimator.AddEvent("expandCollider", 0.6f, g => blast.enabled = false);
 		hitler.bombColliderController = bomb.AddComponent<BombColliderScript>();
 	}
 
@@ -471,7 +471,14 @@ public static class Scenes
 		foreach (GameObject f in falling) f.AddComponent<FallingObjectController>();
 		GameObject[] particles = new[] { "DustParticlesLeft", "DustParticlesRight", "DestructionParticles", "DemonParticles", "RockParticles" }
 			.Select(n => Prefab(holder, n)).ToArray();
-		foreach (GameObject p in particles) p.AddComponent<ParticleSystem>();
+		foreach (GameObject p in particles)
+		{
+			p.AddComponent<ParticleSystem>();
+			p.AddComponent<AudioSource>();
+			p.AddComponent<SmokeController>();
+			// the particles' animation ends by returning them to the pool
+			p.AddComponent<Animator>().AddEvent(null, 1, g => g.SendMessage("DestorySmokeParticle"));
+		}
 		Obj("PoolingSystem").AddComponent<PoolingSystem>().prefabs = prefabs.Concat(bumps).Concat(falling).Concat(particles).ToArray();
 	}
 }

@@ -149,20 +149,28 @@ namespace UnityEngine
 		public bool blocksRaycasts = true;
 	}
 
-	/// <summary>Stores triggers and bools; the scene attaches animation events that run after a trigger.</summary>
+	/// <summary>Stores triggers and bools; the scene attaches animation events that run after a trigger,
+	/// or after the object is enabled where the trigger is null (the default animation).</summary>
 	public class Animator : Behaviour
 	{
 		private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		private List<(string trigger, float delay, Action action)> events = new List<(string, float, Action)>();
+		private List<(string trigger, float delay, Action<GameObject> action)> events = new List<(string, float, Action<GameObject>)>();
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public List<string> triggers = new List<string>();
 
-		public void AddEvent(string trigger, float delay, Action action) { events.Add((trigger, delay, action)); }
+		public void AddEvent(string trigger, float delay, Action<GameObject> action) { events.Add((trigger, delay, action)); }
 
 		public void SetTrigger(string name)
 		{
 			triggers.Add(name);
-			foreach (var e in events.Where(e => e.trigger == name)) Engine.Schedule(this, name, e.delay, e.action);
+			Play(name);
+		}
+
+		void OnEnable() { Play(null); }
+
+		private void Play(string trigger)
+		{
+			foreach (var e in events.Where(e => e.trigger == trigger)) Engine.Schedule(this, trigger, e.delay, () => e.action(gameObject));
 		}
 
 		public void SetBool(string name, bool value) { bools[name] = value; }
