@@ -96,6 +96,7 @@ public static class Scenes
 		meldeNia = Obj("MeldeNia").AddComponent<MeldeNia>();
 		meldeNia.gameKey = GAME_KEY;
 		meldeNia.API_URL = leaderboardUrl;
+		meldeNia.COUNTRY_URL = leaderboardUrl + "json";
 		meldeNia.databaseFile = new TextAsset(System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "achievements.txt")));
 
 		// sounds

@@ -1,7 +1,8 @@
 // Stand-in for the MeldeNia leaderboard server (a game's server: plain, not rebuilt). It answers the
 // endpoints MeldeNia.cs calls, on loopback, with players and scores in memory. Requests carry the
 // Auth-Hash (game key + player key) and, from a player it may not know, the Player-Hash; answers are
-// encrypted with the key the client decrypts them with, using the game's own Encryptor.
+// encrypted with the key the client decrypts them with, using the game's own Encryptor. It also
+// answers the country look-up (ip-api.com's /json) for its loopback callers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,6 +66,12 @@ namespace MeldeNiaServer
 		private void handle(HttpListenerContext context)
 		{
 			string path = context.Request.Url.AbsolutePath.Trim('/');
+			if (path == "json")
+			{
+				// the country look-up: callers here are on loopback, a reserved range with no country
+				reply(context, new JsonObject { ["status"] = "fail", ["message"] = "reserved range", ["query"] = context.Request.RemoteEndPoint.Address.ToString() }.ToJsonString());
+				return;
+			}
 			string body = new System.IO.StreamReader(context.Request.InputStream).ReadToEnd();
 			System.Collections.Specialized.NameValueCollection form = HttpUtility.ParseQueryString(body);
 			string answerKey = gameKey;
@@ -99,7 +106,12 @@ namespace MeldeNiaServer
 					answer = new JsonObject { ["error"] = true, ["message"] = e.Message };
 				}
 			}
-			byte[] data = Encoding.UTF8.GetBytes(Encryptor.Encrypt(answer.ToJsonString(), answerKey));
+			reply(context, Encryptor.Encrypt(answer.ToJsonString(), answerKey));
+		}
+
+		private static void reply(HttpListenerContext context, string text)
+		{
+			byte[] data = Encoding.UTF8.GetBytes(text);
 			context.Response.OutputStream.Write(data, 0, data.Length);
 			context.Response.Close();
 		}

@@ -129,7 +129,9 @@ namespace SimpleJSON
 	{
 		public static JSONNode Parse(string text)
 		{
-			using (JsonDocument document = JsonDocument.Parse(text)) return JSONNode.From(document.RootElement);
+			// the first value counts; like SimpleJSON, what follows it (such as a buffer's trailing NULs) does not
+			Utf8JsonReader reader = new Utf8JsonReader(System.Text.Encoding.UTF8.GetBytes(text), new JsonReaderOptions { AllowMultipleValues = true });
+			using (JsonDocument document = JsonDocument.ParseValue(ref reader)) return JSONNode.From(document.RootElement);
 		}
 	}
 }

@@ -31,6 +31,7 @@ namespace NorraFen.MeldeNia
 
         // API URL
         public string API_URL = "http://leaderboard.example/";
+        public string COUNTRY_URL = "http://ip-api.com/json";
         private string API_URL_PLAYER_NEW = "players/new";
         private string API_URL_PLAYER_LOGIN = "players/login";
         private string API_URL_PLAYER_UPDATE = "players/update";
@@ -1036,7 +1037,7 @@ namespace NorraFen.MeldeNia
         {
             string jsonString = string.Empty;
            
-            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create("http://ip-api.com/json");
+            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(COUNTRY_URL);
             
             try
             {
