@@ -8,7 +8,7 @@ namespace SimpleJSON
 	public class JSONNode
 	{
 		public virtual JSONNode this[string key] { get { return null; } set { } }
-		public virtual JSONNode this[int index] { get { return null; } set { } }
+		public virtual JSONNode this[int index] { get { return null; } }
 		public virtual string Value { get { return string.Empty; } set { } }
 		public virtual int Count { get { return 0; } }
 		public virtual JSONArray AsArray { get { return this as JSONArray; } }
@@ -79,7 +79,6 @@ namespace SimpleJSON
 			set { members[key] = value; }
 		}
 
-		public override int Count { get { return members.Count; } }
 		public override string ToString() { return "{" + string.Join(",", members.Select(m => Quote(m.Key) + ":" + m.Value.ToString())) + "}"; }
 	}
 
@@ -90,7 +89,6 @@ namespace SimpleJSON
 		public override JSONNode this[int index]
 		{
 			get { return index >= 0 && index < items.Count ? items[index] : new JSONLazyCreator(null, null); }
-			set { items[index] = value; }
 		}
 
 		public void Add(JSONNode item) { items.Add(item); }

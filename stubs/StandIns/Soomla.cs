@@ -171,7 +171,6 @@ namespace Soomla.Profile
 	{
 		public Provider Provider;
 		public string ProfileId;
-		public string Username;
 	}
 
 	public class SocialPageData<T>
@@ -205,7 +204,7 @@ namespace Soomla.Profile
 			Engine.Post(() => Engine.Post(() =>
 			{
 				loggedIn = true;
-				ProfileEvents.OnLoginFinished(new UserProfile { Provider = provider, ProfileId = "local", Username = "Local Player" }, false, payload);
+				ProfileEvents.OnLoginFinished(new UserProfile { Provider = provider, ProfileId = "local" }, false, payload);
 			}));
 		}
 

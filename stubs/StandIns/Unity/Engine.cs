@@ -19,12 +19,6 @@ namespace UnityEngine
 			return (T)map[original];
 		}
 
-		public static void Destroy(Object obj)
-		{
-			GameObject g = obj as GameObject ?? (obj as Component)?.gameObject;
-			if (g != null) Engine.Destroy(g);
-		}
-
 		public override string ToString() { return name; }
 	}
 
@@ -263,12 +257,6 @@ namespace UnityEngine
 				errors++;
 				Debug.Log("Exception: " + inner);
 			}
-		}
-
-		internal static void Destroy(GameObject g)
-		{
-			g.transform.SetParent(null);
-			foreach (GameObject o in g.Tree().ToList()) { o.destroyed = true; objects.Remove(o); }
 		}
 
 		/// <summary>Copies an object with its children and components; references inside the copy point to the copy.</summary>

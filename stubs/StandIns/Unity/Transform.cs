@@ -19,9 +19,6 @@ namespace UnityEngine
 			set { localPosition = parent == null ? value : value - parent.position; }
 		}
 
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
-
 		public void SetParent(Transform newParent)
 		{
 			parent?.children.Remove(this);
