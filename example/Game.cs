@@ -100,7 +100,6 @@ public class Game
 				Run(0.1f);
 				Press(arg == "local" ? "LocalButton" : arg == "friends" ? "FriendsButton" : "GlobalButton");
 				Run(0.1f);
-				Run(0.1f);
 				break;
 			case "achievements": Press("AchievementsButton"); Run(0.1f); break;
 			case "credits": Press("CreditsButton"); Run(2); break;
