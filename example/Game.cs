@@ -148,8 +148,7 @@ public class Game
 			lines.Add(text.gameObject.name + ": " + text.text);
 		foreach (EnhancedScroller scroller in Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<EnhancedScroller>()))
 			foreach ((EnhancedScrollerCellView cell, int i) in scroller.shownCells.Select((c, i) => (c, i)))
-				lines.Add("row " + i + ": " + string.Join(" | ", cell.gameObject.GetComponentsInChildren<Text>().Where(t => t.text != string.Empty).Select(t => t.text))
-					+ (cell.gameObject.GetComponentsInChildren<Image>().Any(img => img.gameObject.name == "Done" && img.enabled) ? " | done" : string.Empty));
+				lines.Add("row " + i + ": " + Row(cell));
 		if (Scenes.textCues.triggers.Count > 0) lines.Add("cue: " + string.Join(", ", Scenes.textCues.triggers));
 		Scenes.textCues.triggers.Clear();
 		string equipped = string.Join(", ", Scenes.hitler.powerUpInventory.powerUpObjects.Select(p => p.powerUpName));
@@ -158,6 +157,13 @@ public class Game
 		if (pooled.Any()) lines.Add("objects: " + string.Join(", ", pooled));
 		lines.Add("fires: " + StoreInventory.GetItemBalance(StoreAssets.FIRE_CURRENCY.ID));
 		return string.Join(Environment.NewLine, lines);
+	}
+
+	/// <summary>A scroller row as shown: its texts, and the done mark of an achievement.</summary>
+	public static string Row(EnhancedScrollerCellView cell)
+	{
+		return string.Join(" | ", cell.gameObject.GetComponentsInChildren<Text>().Where(t => t.text != string.Empty).Select(t => t.text))
+			+ (cell.gameObject.GetComponentsInChildren<Image>().Any(img => img.gameObject.name == "Done" && img.enabled) ? " | done" : string.Empty);
 	}
 
 	// a text under a hidden dialog is not seen

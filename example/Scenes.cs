@@ -166,7 +166,8 @@ public static class Scenes
 		ToastController toast = Obj("Toast").AddComponent<ToastController>();
 		toast.toastPanel = Obj("ToastPanel", toast.transform, 0, 0, 0, false);
 		toast.toastText = Label(toast.toastPanel.transform, "ToastText");
-		Obj("ProgressBar").AddComponent<ProgressBarController>().progressBar = Obj("Bar", GameObject.Find("ProgressBar").transform, 0, 0, 0, false);
+		GameObject progress = Obj("ProgressBar");
+		progress.AddComponent<ProgressBarController>().progressBar = Obj("Bar", progress.transform, 0, 0, 0, false);
 
 		BuildPlayer(audio, camera, powerUps);
 		BuildGameCanvas(powerUps);

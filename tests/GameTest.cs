@@ -67,7 +67,7 @@ public abstract class GameTest : IDisposable
 
 	protected static List<string> Rows(EnhancedUI.EnhancedScroller.EnhancedScroller scroller)
 	{
-		return scroller.shownCells.Select(c => string.Join(" | ", c.gameObject.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).Where(t => t != string.Empty))).ToList();
+		return scroller.shownCells.Select(Game.Row).ToList();
 	}
 
 	public void Dispose()

@@ -119,7 +119,7 @@ public class RuleTests : GameTest
 		AchievementSynchroniser.Instance.CheckAchievements();
 		Assert.Equal(100, Balance(StoreAssets.FIRE_CURRENCY.ID));
 		game.Do("achievements");
-		Assert.Equal("Collect 50 fires | done", Rows(Scenes.achievements)[0] + (GameObject.Find("Done").GetComponent<UnityEngine.UI.Image>().enabled ? " | done" : ""));
+		Assert.Equal("Collect 50 fires | done", Rows(Scenes.achievements)[0]);
 	}
 
 	[Fact]

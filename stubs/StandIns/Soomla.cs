@@ -143,9 +143,10 @@ namespace Soomla.Store
 
 		public static void GiveItem(string itemId, int amount)
 		{
-			if (StoreInfo.GetItemByItemId(itemId) is VirtualCurrencyPack pack) { GiveItem(pack.CurrencyItemId, pack.CurrencyAmount * amount); return; }
+			VirtualItem item = StoreInfo.GetItemByItemId(itemId);
+			if (item is VirtualCurrencyPack pack) { GiveItem(pack.CurrencyItemId, pack.CurrencyAmount * amount); return; }
 			int balance = GetItemBalance(itemId) + amount;
-			if (StoreInfo.GetItemByItemId(itemId) is LifetimeVG) balance = Math.Min(balance, 1);
+			if (item is LifetimeVG) balance = Math.Min(balance, 1);
 			PlayerPrefs.SetInt("soomla.balance." + itemId, balance);
 		}
 

@@ -15,7 +15,7 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
-			GameObject copy = Engine.Copy(source, out Dictionary<Object, Object> map);
+			Engine.Copy(source, out Dictionary<Object, Object> map);
 			return (T)map[original];
 		}
 
@@ -90,8 +90,7 @@ namespace UnityEngine
 			if (Engine.loading) return;
 			foreach (GameObject g in before.Except(after))
 				foreach (Behaviour b in g.components.OfType<Behaviour>().Where(b => b.enabled).ToList()) Engine.Send(b, "OnDisable");
-			foreach (GameObject g in after.Except(before))
-				foreach (Component c in g.components.ToList()) Engine.Activate(c);
+			Engine.Wake(after.Except(before));
 		}
 
 		public void SendMessage(string methodName)
@@ -170,7 +169,7 @@ namespace UnityEngine
 
 		public static void RegisterScene(int index, Action build) { scenes[index] = build; }
 
-		public static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed); } }
+		public static IEnumerable<GameObject> Objects { get { return objects; } }
 
 		/// <summary>Loads a scene now: the old objects go, the builder makes the new ones, then they wake.</summary>
 		public static void LoadScene(int index)
@@ -182,8 +181,7 @@ namespace UnityEngine
 			loading = true;
 			try { scenes[index](); }
 			finally { loading = false; }
-			foreach (GameObject g in objects.Where(g => g.activeInHierarchy).ToList())
-				foreach (Component c in g.components.ToList()) Activate(c);
+			Wake(objects);
 		}
 
 		internal static void RequestScene(int index) { pendingScene = index; }
@@ -220,9 +218,19 @@ namespace UnityEngine
 			}
 		}
 
-		private static List<MonoBehaviour> Running()
+		private static List<MonoBehaviour> Running() { return Active<MonoBehaviour>(); }
+
+		/// <summary>The components of that type on the active objects.</summary>
+		internal static List<T> Active<T>()
 		{
-			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
+		}
+
+		/// <summary>Wakes the components of the objects that are active: Awake once, then OnEnable.</summary>
+		internal static void Wake(IEnumerable<GameObject> woken)
+		{
+			foreach (GameObject g in woken.ToList())
+				if (g.activeInHierarchy) foreach (Component c in g.components.ToList()) Activate(c);
 		}
 
 		private static bool Runs(MonoBehaviour b) { return b.enabled && b.gameObject.activeInHierarchy; }
@@ -282,9 +290,7 @@ namespace UnityEngine
 							f.SetValue(clone, remapped);
 						}
 					}
-			if (!loading && copy.activeInHierarchy)
-				foreach (GameObject g in copy.Tree().ToList())
-					if (g.activeInHierarchy) foreach (Component c in g.components.ToList()) Activate(c);
+			if (!loading) Wake(copy.Tree());
 			return copy;
 		}
 

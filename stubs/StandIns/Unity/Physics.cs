@@ -63,12 +63,12 @@ namespace UnityEngine
 
 		private static List<Collider2D> Colliders()
 		{
-			return Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+			return Engine.Active<Collider2D>().Where(c => c.enabled).ToList();
 		}
 
 		internal static void Step()
 		{
-			foreach (Rigidbody2D body in Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+			foreach (Rigidbody2D body in Engine.Active<Rigidbody2D>())
 				body.Step(Time.deltaTime);
 			List<Collider2D> colliders = Colliders();
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
