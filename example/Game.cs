@@ -113,11 +113,11 @@ public class Game
 		}
 	}
 
-	/// <summary>Presses the active, enabled button of that name.</summary>
+	/// <summary>Presses the active, enabled button of that name that no hidden dialog covers.</summary>
 	public static void Press(string name)
 	{
 		Button button = GameObject.Find(name)?.GetComponent<Button>();
-		if (button == null || !button.enabled || !button.interactable) throw new ArgumentException(name + " is not on the screen");
+		if (button == null || !button.enabled || !button.interactable || !Visible(button.gameObject)) throw new ArgumentException(name + " is not on the screen");
 		button.onClick.Invoke();
 	}
 
@@ -151,6 +151,7 @@ public class Game
 				lines.Add("row " + i + ": " + Row(cell));
 		if (Scenes.textCues.triggers.Count > 0) lines.Add("cue: " + string.Join(", ", Scenes.textCues.triggers));
 		Scenes.textCues.triggers.Clear();
+		if (Scenes.main.gameCanvas.activeSelf) lines.Add("player: x=" + (int)Math.Round(Scenes.hitler.transform.position.x));
 		string equipped = string.Join(", ", Scenes.hitler.powerUpInventory.powerUpObjects.Select(p => p.powerUpName));
 		if (equipped != string.Empty) lines.Add("power-ups: " + equipped);
 		var pooled = PoolingSystem.Instance.pooledItems.SelectMany(p => p).Where(g => g.activeSelf).GroupBy(g => g.name).Select(g => g.Key + " x" + g.Count());

@@ -167,7 +167,8 @@ public static class Scenes
 		toast.toastPanel = Obj("ToastPanel", toast.transform, 0, 0, 0, false);
 		toast.toastText = Label(toast.toastPanel.transform, "ToastText");
 		GameObject progress = Obj("ProgressBar");
-		progress.AddComponent<ProgressBarController>().progressBar = Obj("Bar", progress.transform, 0, 0, 0, false);
+		GameObject bar = progress.AddComponent<ProgressBarController>().progressBar = Obj("Bar", progress.transform, 0, 0, 0, false);
+		Child<UIRotator>(bar.transform, "Spinner").rotationSpeed = -360;
 
 		BuildPlayer(audio, camera, powerUps);
 		BuildGameCanvas(powerUps);
@@ -412,6 +413,7 @@ public static class Scenes
 		Press(b, "ShareButton", gameOver.initiateShare);
 		gameOver.loginDialog = Obj("LoginDialog", c).AddComponent<CanvasGroup>();
 		gameOver.loginDialog.alpha = 0;
+		Label(gameOver.loginDialog.transform, "LoginText", "Log in to Facebook to share your score");
 		Press(gameOver.loginDialog.transform, "LoginButton", gameOver.loginToFacebook);
 		Press(gameOver.loginDialog.transform, "CloseLoginButton", gameOver.hideLoginDialog);
 		gameOver.shareDialog = Obj("ShareDialog", c).AddComponent<CanvasGroup>();

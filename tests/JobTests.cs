@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using NorraFen.MeldeNia;
 using Soomla.Store;
@@ -188,6 +189,7 @@ public class JobTests : GameTest
 		Play();
 		game.Do("right 2");
 		game.Do("wait 6");
+		Assert.Equal("PostButton is not on the screen", Assert.Throws<ArgumentException>(() => game.Do("post")).Message);
 		game.Do("share");
 		Assert.Equal(1, Scenes.gameOver.loginDialog.alpha);
 		game.Do("closelogin");
