@@ -116,20 +116,23 @@ public class Game
 	/// <summary>Presses the active, enabled button of that name that no hidden dialog covers.</summary>
 	public static void Press(string name)
 	{
-		Button button = GameObject.Find(name)?.GetComponent<Button>();
-		if (button == null || !button.enabled || !button.interactable || !Visible(button.gameObject)) throw new ArgumentException(name + " is not on the screen");
-		button.onClick.Invoke();
+		Press(GameObject.Find(name)?.GetComponent<Button>(), name);
 	}
 
 	static void PressInRow(EnhancedScroller scroller, int row, string name)
 	{
-		Button button = scroller.shownCells[row].transform.Find(name).GetComponent<Button>();
+		Press(scroller.shownCells[row].transform.Find(name).GetComponent<Button>(), name);
+	}
+
+	static void Press(Button button, string name)
+	{
+		if (button == null || !button.enabled || !button.interactable || !Visible(button.gameObject)) throw new ArgumentException(name + " is not on the screen");
 		button.onClick.Invoke();
 	}
 
 	void Hold(string zone, float seconds)
 	{
-		Vector3 point = GameObject.Find(zone).transform.position - Camera.main.transform.position;
+		Vector3 point = (GameObject.Find(zone) ?? throw new ArgumentException(zone + " is not on the screen")).transform.position - Camera.main.transform.position;
 		for (float t = 0; t < seconds; t += Time.deltaTime)
 		{
 			UnityEngine.Input.SetTouch(true, point);

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using NorraFen.MeldeNia;
+using Soomla.Profile;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
@@ -91,8 +92,10 @@ public class JobTests : GameTest
 		Assert.True(Hitler.inPowerUp);
 		Assert.Equal(speed + 2, Main.gameSpeed);
 		Assert.Empty(Hitler.powerUpInventory.powerUpObjects);
+		game.Do("key space");
 		game.Do("key s");
 		Assert.False(Hitler.inPowerUp);
+		Assert.Equal(speed, Main.gameSpeed);
 		game.Do("key space");
 		Assert.True(Hitler.inPowerUp);
 		game.Run(7);
@@ -180,6 +183,7 @@ public class JobTests : GameTest
 		game.Do("reload");
 		Assert.NotSame(main, Main);
 		Assert.True(Main.menuCanvas.activeSelf);
+		Assert.DoesNotContain(ProfileEvents.OnLoginFinished.GetInvocationList(), d => d.Target is GameOverCanvasController);
 	}
 
 	[Fact]
@@ -236,6 +240,8 @@ public class JobTests : GameTest
 		StoreInventory.GiveItem("dynamite_regular", 1);
 		game.Do("inventory");
 		Assert.Equal("1 | Dynamite | 2 | Rock", Rows(Scenes.inventory).Single());
+		Assert.Equal("Column2 is not on the screen", Assert.Throws<ArgumentException>(() => game.Do("equip 2")).Message);
+		Assert.False(Scenes.inventory.shownCells[0].transform.Find("Column2").GetComponent<CanvasGroup>().blocksRaycasts);
 		game.Do("equip 1");
 		game.Do("equip 1");
 		Assert.Equal(ToastController.EXTRA_LIFE_TOAST, Text("ToastText"));
@@ -272,6 +278,10 @@ public class JobTests : GameTest
 		game.Do("back");
 		game.Do("scores friends");
 		Assert.Equal("1 | " + MeldeNia.Instance.myPlayer.username + " | 42 | Rookie Sinner", Rows(Scenes.highScores).Single());
+		game.Do("reload");
+		log.Clear();
+		game.Do("scores friends");
+		Assert.Single(log, l => l.StartsWith("These are the friend Id's"));
 		MeldeNia.Instance.API_URL = "http://127.0.0.1:1/";
 		game.Do("back");
 		game.Do("scores global");

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using NorraFen.MeldeNia;
 using NorraFen.MeldeNia.Models;
 using NorraFen.MeldeNia.Utils;
@@ -105,6 +108,15 @@ public class MeldeNiaTests : GameTest
 		Client.API_URL = url;
 		Assert.False(Call(cb => Client.updatePlayer(cb, "Adolf")).isError);
 		Assert.True(Client.myPlayer.online);
+
+		// a country look-up that never answers holds the game only briefly
+		TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+		silent.Start();
+		Client.COUNTRY_URL = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/json";
+		Stopwatch watch = Stopwatch.StartNew();
+		Call(cb => Client.newPlayer(cb, "Kim"));
+		Assert.True(watch.Elapsed.TotalSeconds < 10);
+		silent.Stop();
 	}
 
 	[Fact]

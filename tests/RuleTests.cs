@@ -50,6 +50,20 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void BakedBeansAtTheLowestSpeedSlowTheRunWithoutStoppingIt()
+	{
+		Start();
+		Play();
+		Main.gameSpeed = 1;
+		Use("Baked Beans", "baked_beans");
+		Assert.True(Main.gameSpeed > 0);
+		game.Run(1);
+		int score = int.Parse(Text("ScoreText"));
+		game.Run(2);
+		Assert.True(int.Parse(Text("ScoreText")) > score);
+	}
+
+	[Fact]
 	public void AFourthPowerUpIsRefused()
 	{
 		Start();
@@ -131,6 +145,7 @@ public class RuleTests : GameTest
 		Spawn("LeftHand", 0, -200);
 		game.Run(0.1f);
 		Assert.False(demon.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("achievement_demons"));
 		demon = Spawn("Demon", 0, -300);
 		Spawn("Rock", 0, -290);
 		game.Run(0.1f);

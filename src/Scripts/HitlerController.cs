@@ -148,7 +148,7 @@ public class HitlerController : MonoBehaviour
             initiatePowerUp();
         }
 
-        if(Input.GetKeyDown(KeyCode.S))
+        if(Input.GetKeyDown(KeyCode.S) && inPowerUp)
         {
             stopPowerUp();
         }
@@ -240,6 +240,11 @@ public class HitlerController : MonoBehaviour
 
     public void initiatePowerUp()
     {
+        if(inPowerUp)
+        {
+            stopPowerUp();
+        }
+
         audioController.playBoostSound(true);
 
         gameManager.setWallObjectRespawnTime -= 0.1f;
@@ -352,6 +357,10 @@ public class HitlerController : MonoBehaviour
 
     public void initiateMegaBoostPowerUp()
     {
+        if(inPowerUp)
+        {
+            stopPowerUp();
+        }
 
         audioController.playBoostSound(true);
 

@@ -57,6 +57,7 @@ public class InventoryRow : EnhancedScrollerCellView
         foreach(CanvasGroup cg in inventoryColumns)
         {
             cg.alpha = 0;
+            cg.blocksRaycasts = false;
         }
 
         for (int i = 0; i < data.Count; i++)
@@ -65,6 +66,7 @@ public class InventoryRow : EnhancedScrollerCellView
             numberOfItems[i].text = string.Empty + data[i].numberOfItems;
             names[i].text = data[i].name;
             inventoryColumns[i].alpha = 1;
+            inventoryColumns[i].blocksRaycasts = true;
         }
 
         RectTransform rect = GetComponent<RectTransform>();

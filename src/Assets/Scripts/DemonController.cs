@@ -130,7 +130,6 @@ public class DemonController : MonoBehaviour {
             if (coll.gameObject.tag == "lefthand" || coll.gameObject.tag == "righthand")
             {
                 destroyDemon();
-				AchievementSynchroniser.Instance.IncrementSlug("demons", 1);
 
             }
 

@@ -74,6 +74,10 @@ public class HighScoreScrollerController : MonoBehaviour, IEnhancedScrollerDeleg
 		ProgressBarController.progressbar.showProgressBar();
 	}
 
+	void OnDestroy() {
+		ProfileEvents.OnGetContactsFinished -= onGetContactsFinished;
+	}
+
 	public void clearScores() {
 		_data = new List<Score>();
 		myScroller.ReloadData();

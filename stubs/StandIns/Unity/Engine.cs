@@ -171,9 +171,10 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> Objects { get { return objects; } }
 
-		/// <summary>Loads a scene now: the old objects go, the builder makes the new ones, then they wake.</summary>
+		/// <summary>Loads a scene now: the old objects go (OnDestroy on those that woke), the builder makes the new ones, then they wake.</summary>
 		public static void LoadScene(int index)
 		{
+			foreach (Component c in objects.SelectMany(g => g.components).Where(c => c.awoken).ToList()) Send(c, "OnDestroy");
 			foreach (GameObject g in objects) g.destroyed = true;
 			objects = new List<GameObject>();
 			timers.Clear();

@@ -1038,6 +1038,7 @@ namespace NorraFen.MeldeNia
             string jsonString = string.Empty;
            
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(COUNTRY_URL);
+            webRequest.Timeout = webRequest.ReadWriteTimeout = 3000;
             
             try
             {
@@ -1049,12 +1050,7 @@ namespace NorraFen.MeldeNia
                     {
                         using (StreamReader reader = new StreamReader(webResponse.GetResponseStream()))
                         {
-                            char[] cs = new char[10000];
-                            reader.Read(cs, 0, cs.Length);
-                            foreach (char ch in cs)
-                            {
-                                jsonString += ch;
-                            }
+                            jsonString = reader.ReadToEnd();
                         }
                     }
                 }

@@ -62,6 +62,15 @@ public class GameOverCanvasController : MonoBehaviour {
         
 	}
 	
+	void OnDestroy () {
+		ProfileEvents.OnSocialActionFinished -= onSocialActionFinished;
+		ProfileEvents.OnSocialActionFailed -= onSocialActionFailed;
+		ProfileEvents.OnLoginFinished -= onLoginFinished;
+		ProfileEvents.OnLoginStarted -= onLoginStarted;
+		ProfileEvents.OnLoginFailed -= onLoginFailed;
+		ProfileEvents.OnLoginCancelled -= onLoginCancelled;
+	}
+
 	// Update is called once per frame
 	void Update () {
 		if (progressiveCountDownTime > this.countDownTime)
@@ -143,6 +152,9 @@ public class GameOverCanvasController : MonoBehaviour {
 		finalMultiplier = multiplier;
 		finalPoints = points;
 		this.animateScore = true;
+		animateMultiplier = false;
+		progressiveCountDownTime = 0;
+		progressiveMultiplierCountDownTime = 0;
 
 		audioController.playHighScoreCount(true);
 	}

@@ -32,6 +32,7 @@ public class Main : MonoBehaviour
 	public float setlevelIncreaseTime = 20;
 	public bool levelSlowedDown = false;
 	public float slowDownTime = 5;
+	private float slowDownSpeed;
 
 	public bool gameActive = false;
 
@@ -175,7 +176,8 @@ public class Main : MonoBehaviour
 		{
 			levelSlowedDown = true;
 			slowDownTime = 7;
-			gameSpeed--;
+			slowDownSpeed = gameSpeed > 1 ? 1 : gameSpeed / 2;
+			gameSpeed -= slowDownSpeed;
 			setWallObjectRespawnTime += 0.4f;
 		}
 	}
@@ -366,7 +368,7 @@ public class Main : MonoBehaviour
 			{
 				if (slowDownTime <= 0)
 				{
-					gameSpeed++;
+					gameSpeed += slowDownSpeed;
 					setWallObjectRespawnTime -= 0.4f;
 					levelSlowedDown = false;
 				}
@@ -498,7 +500,8 @@ public class Main : MonoBehaviour
 			int formationNumber = UnityEngine.Random.Range(1, 7);
 			if (formationNumber == 1)
 			{
-				for (int i = 0; i < UnityEngine.Random.Range(3, 8); i++)
+				int numberOfCoins = UnityEngine.Random.Range(3, 8);
+				for (int i = 0; i < numberOfCoins; i++)
 				{
 					PoolingSystem.Instance.InstantiateAPS("Coin", new Vector3(xCoinPosition, yCoinPosition, this.coinRespawnPoint.transform.position.z), Quaternion.identity);
 					if (UnityEngine.Random.Range(0, 2) == 0)
